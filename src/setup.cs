@@ -602,6 +602,7 @@ namespace DreamWhittler
 			this.buyButt.Name = "buyButt";
 			this.buyButt.TabIndex = 13;
 			this.buyButt.Text = "Submit";
+			this.buyButt.Click += new System.EventHandler(this.buyButt_Click);
 			// 
 			// emailBox
 			// 
