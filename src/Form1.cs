@@ -413,9 +413,8 @@ namespace DreamWhittler
 					}
 				}
 
-				// The total counts both HTML and CSS files, although the CSS files have already
-				// been processed by this point.
-				statusWin.start(fileWork.Count+cssFiles.Count);
+				// The total counts the HTML files and the CSS files processed above.
+				statusWin.start(fileWork.Count+(theSite.CSS ? cssFiles.Count : 0));
 				Thread tag1 = new Thread(new ThreadStart(this.removeTags));
 				tag1.Start();
 				Thread tag2 = new Thread(new ThreadStart(this.removeTags));

@@ -111,6 +111,9 @@ namespace DreamWhittler {
         }
 
         public void startCopy () {
+            bytes=0;
+            fileNum=0;
+            progressBar1.Value=0;
             listBox1.Items.Add("Copying Files ...");
         }
         public void startCSS () {
@@ -166,8 +169,7 @@ namespace DreamWhittler {
 
         /// <summary>
         /// Closing is cancelled and the form only hidden, so the same instance can be shown again;
-        /// its counters (bytes, fileNum) are never reset here, so totals carry over into the next
-        /// run.
+        /// startCopy resets its counters (bytes, fileNum) for the next run.
         /// </summary>
         private void Status_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
             e.Cancel = true;
