@@ -194,7 +194,8 @@ namespace DreamWhittler
 
 		private void menuExit_Click(object sender, System.EventArgs e)
 		{
-			// Exits the process without raising Closing, so saveSites is not called on this path.
+			// Exits the process without raising Closing, so the sites are saved here first.
+			saveSites();
 			Environment.Exit(0);
 		}
 
