@@ -719,8 +719,8 @@ namespace DreamWhittler
 		private void editSite_Click(object sender, System.EventArgs e)
 		{
 			setup setupForm = new setup(this);
-			setupForm.loadSite();
 			setupForm.Show();
+			setupForm.loadSite();
 		}
 
 		private void removeSite_Click(object sender, System.EventArgs e)

@@ -16,6 +16,7 @@ namespace DreamWhittler
 	public class setup : System.Windows.Forms.Form
 	{
 		private DreamWhittler.Form1 form1;
+		private Site editedSite;
 		private string contents;
 		private System.Windows.Forms.TabControl tabControl1;
 		private System.Windows.Forms.Button cancelBut;
@@ -806,6 +807,8 @@ namespace DreamWhittler
 		{
 			foreach (Site s in form1.sites)
 			{
+				if (s == editedSite)
+					continue;
 				if (s.Name.Equals(siteName.Text))
 					return false;
 				else if (s.Local.Equals(locPath.Text))
@@ -813,7 +816,15 @@ namespace DreamWhittler
 				else if (s.Save.Equals(savePath.Text))
 					return false;
 			}
-			Site theSite = new Site();
+			Site theSite = editedSite;
+			if (theSite == null)
+			{
+				theSite = new Site();
+				form1.sites.Add(theSite);
+				form1.listBox1.Items.Add(siteName.Text);
+			}
+			else
+				form1.listBox1.Items[form1.sites.IndexOf(theSite)] = siteName.Text;
 
 			theSite.Name = siteName.Text;
 			theSite.Local = locPath.Text;
@@ -833,8 +844,6 @@ namespace DreamWhittler
 			theSite.LinkSize = lsize.Text;
 			theSite.LinkLoc = lloc.Text;
 
-			form1.sites.Add(theSite);
-			form1.listBox1.Items.Add(siteName.Text);
 			form1.listBox1.SelectedItem = siteName.Text;
 			form1.saveSites();
 
@@ -843,6 +852,7 @@ namespace DreamWhittler
 
 		public void loadSite()
 		{
+			editedSite = form1.theSite;
 			siteName.Text = form1.theSite.Name;
 			locPath.Text = form1.theSite.Local;
 			savePath.Text = form1.theSite.Save;
