@@ -272,10 +272,9 @@ namespace DreamWhittler
 					if (theSite.DW == true)
 					{
 						// Each removal restarts the search from the start of the already shortened
-						// text; an opening marker with no closing "-->" makes IndexOf return -1,
-						// so off becomes 2 and text before the marker is duplicated.
+						// text; an opening marker with no closing "-->", and what follows it, stay.
 						int ifirst = strFile.IndexOf("<!-- Instance");
-						while (ifirst != -1)
+						while (ifirst != -1 && strFile.IndexOf("-->",ifirst) != -1)
 						{
 							int off = strFile.IndexOf("-->",ifirst)+3;
 							strFile = strFile.Substring(0,ifirst)+strFile.Substring(off);
@@ -450,10 +449,10 @@ namespace DreamWhittler
 				
 				if (theSite.CSScom == true)
 				{
-					// An unterminated comment makes IndexOf return -1 and off becomes 1, in the
-					// same way as the HTML marker loop.
+					// An unterminated comment, and what follows it, stay, as in the HTML marker
+					// loop.
 					int ifirst = strFile.IndexOf("/*");
-					while (ifirst != -1)
+					while (ifirst != -1 && strFile.IndexOf("*/",ifirst) != -1)
 					{
 						int off = strFile.IndexOf("*/",ifirst)+2;
 						strFile = strFile.Substring(0,ifirst)+strFile.Substring(off);
