@@ -117,11 +117,11 @@ namespace DreamWhittler
 		}
 
 		/// <summary>
-		/// Opens the link with the system's default handler for the URL.
+		/// Hands the link to the desktop's URL opener (xdg-open), which opens it in the default browser.
 		/// </summary>
 		private void linkLabel1_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			Process.Start("http://dreamwhittler.example");
+			Process.Start("xdg-open", "http://dreamwhittler.example");
 		}
 	}
 }

@@ -1118,7 +1118,7 @@ namespace DreamWhittler
 
 		private void linkLabel1_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			System.Diagnostics.Process.Start("http://dreamwhittler.example/purchase/");
+			System.Diagnostics.Process.Start("xdg-open", "http://dreamwhittler.example/purchase/");
 		}
 
 		private void setup_Load(object sender, System.EventArgs e)
