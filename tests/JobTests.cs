@@ -5,7 +5,6 @@ using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using DreamWhittler;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -106,12 +105,11 @@ namespace DreamWhittler.Tests
 			Assert.True(done(), "timed out");
 		}
 
-		string Local(string file, string text)
+		void Local(string file, string text)
 		{
 			string path = Path.Combine(dir, "local", file);
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			File.WriteAllText(path, text);
-			return path;
 		}
 
 		string Saved(string file)
