@@ -104,6 +104,10 @@ namespace DreamWhittler {
         #endregion
 
         public void start(int most) {
+            if (this.InvokeRequired) {
+                this.Invoke(new MethodInvoker(delegate { start(most); }));
+                return;
+            }
             listBox1.Items.Add("Optimizing HTML Files ...");
             fileMost=most;
             progressBar1.Maximum=most;
@@ -117,6 +121,10 @@ namespace DreamWhittler {
             listBox1.Items.Add("Copying Files ...");
         }
         public void startCSS () {
+            if (this.InvokeRequired) {
+                this.Invoke(new MethodInvoker(delegate { startCSS(); }));
+                return;
+            }
             listBox1.Items.Clear();
             listBox1.Items.Add("Copying Files ... Done.");
             listBox1.Items.Add("Optimizing CSS Files ...");
@@ -127,6 +135,10 @@ namespace DreamWhittler {
         }
 
         public void update(string line, long saved) {
+            if (this.InvokeRequired) {
+                this.Invoke(new MethodInvoker(delegate { update(line, saved); }));
+                return;
+            }
             bytes=bytes+saved;
             listBox1.Items.Add(line+" -- Removed "+saved.ToString()+" Bytes");
             progressBar1.Increment(1);
@@ -142,9 +154,8 @@ namespace DreamWhittler {
         }
 
         /// <summary>
-        /// Re-enters itself on the UI thread through Invoke when called from a worker thread; only
-        /// statLabel is marshalled, so update's listBox and progress bar calls run on the calling
-        /// thread.
+        /// Re-enters itself on the UI thread through Invoke when called from a worker thread, as
+        /// start, startCSS and update do.
         /// </summary>
         private void dostat(string line) {
             if (this.InvokeRequired) {

@@ -141,9 +141,13 @@ namespace DreamWhittler.Tests
 			return form;
 		}
 
-		/// <summary>Selects the first site, clicks Upload and waits for "Files: n/n" with OK enabled.</summary>
+		/// <summary>
+		/// Selects the first site, clicks Upload and waits for "Files: n/n" with OK enabled; a
+		/// control touched off the UI thread throws.
+		/// </summary>
 		static Status Upload(Form1 form, int files)
 		{
+			Control.CheckForIllegalCrossThreadCalls = true;
 			form.listBox1.SelectedIndex = 0;
 			Click(form, "upButt");
 			Status status = Get<Status>(form, "statusWin");
