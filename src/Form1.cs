@@ -16,6 +16,7 @@ namespace DreamWhittler
 	{
 		public ArrayList sites = new ArrayList();
 		public Site theSite;
+		Site upSite;
 		public bool registered = false;
 		Status statusWin = new Status();
 
@@ -269,7 +270,7 @@ namespace DreamWhittler
 					TextWriter tw = new StreamWriter(fName+"temp");
 					string strFile = tr.ReadToEnd();
 
-					if (theSite.DW == true)
+					if (upSite.DW == true)
 					{
 						// Each removal restarts the search from the start of the already shortened
 						// text; an opening marker with no closing "-->", and what follows it, stay.
@@ -282,7 +283,7 @@ namespace DreamWhittler
 						}
 					}
 
-					if (theSite.WhiteSpace == true)
+					if (upSite.WhiteSpace == true)
 					{
 						// Repeats until no double space is left, so a run of any length shrinks to
 						// one space; for example six spaces become three, then two, then one.
@@ -307,12 +308,12 @@ namespace DreamWhittler
 						strFile = strFile.Replace(" </BR>","</BR>");
 						strFile = strFile.Replace(" </LI>","</LI>");
 					}
-					if (theSite.Tabs == true)
+					if (upSite.Tabs == true)
 					{
 						// This literal is a tab character.
 						strFile = strFile.Replace("	","");
 					}
-					if (theSite.LineBreaks == true)
+					if (upSite.LineBreaks == true)
 					{
 						// CRLF pairs go first so that lone LF characters left over are removed
 						// after them.
@@ -343,7 +344,7 @@ namespace DreamWhittler
 					File.Delete(fName+"temp");
 					// Save must be the exact prefix of every queued path, since its length is cut
 					// off to give the name shown in the status window.
-					string shortName = fName.Substring(theSite.Save.Length);
+					string shortName = fName.Substring(upSite.Save.Length);
 					statusWin.update(shortName,lOrigSize);
 				}
 				catch(Exception e)
@@ -370,10 +371,11 @@ namespace DreamWhittler
 			}
 			if (found)
 			{
+				upSite = theSite;
 				statusWin.Show();
 				statusWin.startCopy();
-				// Copying and stripping run off the UI thread; theSite is read by those threads
-				// while the UI can still change it.
+				// Copying and stripping run off the UI thread on upSite, which selecting another
+				// site in the list doesn't change.
 				Thread copy = new Thread(new ThreadStart(this.copyFiles));
 				copy.Start();
 			}
@@ -391,11 +393,11 @@ namespace DreamWhittler
 
 			try
 			{
-				CopyDirectory(theSite.Local,theSite.Save,theSite.SubFolders);
+				CopyDirectory(upSite.Local,upSite.Save,upSite.SubFolders);
 			}
 			catch (Exception e)
 			{
-				Directory.Delete(theSite.Save,true);
+				Directory.Delete(upSite.Save,true);
 				MessageBox.Show("Error Copying Files\nError:\n"+e,"Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
 			}
 			// A failed copy is reported but does not stop this step; whatever was queued before
@@ -404,7 +406,7 @@ namespace DreamWhittler
 			{
 				// CSS files are processed one after another on this thread before the HTML worker
 				// threads are started.
-				if (theSite.CSS)
+				if (upSite.CSS)
 				{
 					statusWin.startCSS();
 					foreach (string fname in cssFiles)
@@ -414,7 +416,7 @@ namespace DreamWhittler
 				}
 
 				// The total counts the HTML files and the CSS files processed above.
-				statusWin.start(fileWork.Count+(theSite.CSS ? cssFiles.Count : 0));
+				statusWin.start(fileWork.Count+(upSite.CSS ? cssFiles.Count : 0));
 				Thread tag1 = new Thread(new ThreadStart(this.removeTags));
 				tag1.Start();
 				Thread tag2 = new Thread(new ThreadStart(this.removeTags));
@@ -447,7 +449,7 @@ namespace DreamWhittler
 				TextWriter tw = new StreamWriter(path+"temp");
 				string strFile = tr.ReadToEnd();
 				
-				if (theSite.CSScom == true)
+				if (upSite.CSScom == true)
 				{
 					// An unterminated comment, and what follows it, stay, as in the HTML marker
 					// loop.
@@ -460,7 +462,7 @@ namespace DreamWhittler
 					}
 				}
 
-				if (theSite.CSSws == true)
+				if (upSite.CSSws == true)
 				{
 					while (strFile.IndexOf("  ") != -1)
 					{
@@ -481,16 +483,16 @@ namespace DreamWhittler
 					strFile = strFile.Replace(" ,",",");
 				}
 
-				if (theSite.CSStb == true)
+				if (upSite.CSStb == true)
 				{
 					strFile = strFile.Replace("	","");
 				}
-				if (theSite.CSSlb == true)
+				if (upSite.CSSlb == true)
 				{
 					strFile = strFile.Replace("\r\n","");
 					strFile = strFile.Replace("\n","");
 				}
-				if (theSite.CSSvn == true)
+				if (upSite.CSSvn == true)
 				{
 					ArrayList nums = new ArrayList();
 				}
@@ -519,7 +521,7 @@ namespace DreamWhittler
 				}
 				File.Copy(path+"temp",path,true);
 				File.Delete(path+"temp");
-				string shortName = path.Substring(theSite.Save.Length);
+				string shortName = path.Substring(upSite.Save.Length);
 				statusWin.update(shortName,lOrigSize);
 			}
 			catch(Exception e)
@@ -605,7 +607,7 @@ namespace DreamWhittler
 		{
 			string link;
 			link = "<div style=\"float:left;width:100%;clear:both;font-size:"+
-								theSite.LinkSize+";text-align:"+theSite.LinkLoc+";\">This site was optimized by "+
+								upSite.LinkSize+";text-align:"+upSite.LinkLoc+";\">This site was optimized by "+
 								"<a title=\"Free HTML and CSS Optimization\" href=\"http://dreamwhittler.example\">Dreamwhittler</a>.</div>";
 
 			if (text.IndexOf("</body>") != -1)
@@ -625,7 +627,7 @@ namespace DreamWhittler
 			{
 				string link;
 				link = "<div style=\"float:left;width:100%;clear:both;font-size:"+
-					theSite.LinkSize+";text-align:"+theSite.LinkLoc+";\">This site was optimized by "+
+					upSite.LinkSize+";text-align:"+upSite.LinkLoc+";\">This site was optimized by "+
 					"<a title=\"Free HTML and CSS Optimization\" href=\"http://dreamwhittler.example\">Dreamwhittler</a>.</div>";
 
 				// Only the lowercase tag is used if it is present; otherwise the uppercase tag is

@@ -142,14 +142,15 @@ namespace DreamWhittler.Tests
 		}
 
 		/// <summary>
-		/// Selects the first site, clicks Upload and waits for "Files: n/n" with OK enabled; a
-		/// control touched off the UI thread throws.
+		/// Selects the first site, clicks Upload, selects the last site while the upload runs and
+		/// waits for "Files: n/n" with OK enabled; a control touched off the UI thread throws.
 		/// </summary>
 		static Status Upload(Form1 form, int files)
 		{
 			Control.CheckForIllegalCrossThreadCalls = true;
 			form.listBox1.SelectedIndex = 0;
 			Click(form, "upButt");
+			form.listBox1.SelectedIndex = form.listBox1.Items.Count - 1;
 			Status status = Get<Status>(form, "statusWin");
 			Pump(() => Get<Label>(status, "statLabel").Text.EndsWith("Files: " + files + "/" + files) && Get<Button>(status, "okButt").Enabled);
 			return status;
@@ -271,7 +272,7 @@ namespace DreamWhittler.Tests
 			Local("style.css", "/* Main styles for the whole site, all kept in this one file here */\r\nbody {\r\n\tcolor : red ;\r\n\tmargin : 0 ;\r\n}\r\n/* Links */\r\na , p {\r\n\tfont-family : Arial, sans-serif ;\r\n}\r\n");
 			Local("sub/small.css", "p { margin : 0 ; }\n");
 			Local("logo.txt", "  kept \t as is\n");
-			Form1 form = Start(Record("Site", "large", "center"));
+			Form1 form = Start(Record("Site", "large", "center"), Record("Beta"));
 
 			Status status = Upload(form, 4);
 
