@@ -719,6 +719,8 @@ namespace DreamWhittler
 
 		private void editSite_Click(object sender, System.EventArgs e)
 		{
+			if (listBox1.SelectedItem == null)
+				return;
 			setup setupForm = new setup(this);
 			setupForm.Show();
 			setupForm.loadSite();
@@ -726,6 +728,8 @@ namespace DreamWhittler
 
 		private void removeSite_Click(object sender, System.EventArgs e)
 		{
+			if (listBox1.SelectedItem == null)
+				return;
 			foreach(Site thisSite in this.sites)
 			{
 				if (thisSite.Name.Equals(listBox1.SelectedItem.ToString()))

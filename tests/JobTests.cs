@@ -336,6 +336,7 @@ namespace DreamWhittler.Tests
 		public void EditSite_SavesTheChangesInThatSameSite()
 		{
 			Form1 form = Start(Record("Alpha", "x-small", "left"), Record("Beta"));
+			Assert.Null(Opened<setup>(() => Click(form, "editSite")));
 			form.listBox1.SelectedIndex = 0;
 			setup win = Opened<setup>(() => Click(form, "editSite"));
 			Assert.Equal("x-small", Get<ComboBox>(win, "lsize").Text);
@@ -361,6 +362,8 @@ namespace DreamWhittler.Tests
 		public void RemoveSite_StaysGoneAtTheNextStart()
 		{
 			Form1 form = Start(Record("Alpha"), Record("Beta"));
+			Click(form, "removeSite");
+			Assert.Equal(2, form.sites.Count);
 			form.listBox1.SelectedIndex = 0;
 			Click(form, "removeSite");
 			Assert.Equal(new object[] { "Beta" }, Items(form.listBox1));
