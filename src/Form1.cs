@@ -399,9 +399,9 @@ namespace DreamWhittler
 			{
 				Directory.Delete(upSite.Save,true);
 				MessageBox.Show("Error Copying Files\nError:\n"+e,"Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
+				// The save folder and the files queued in it are gone.
+				return;
 			}
-			// A failed copy is reported but does not stop this step; whatever was queued before
-			// the failure is still processed.
 			if (fileWork.Count > 0)
 			{
 				// CSS files are processed one after another on this thread before the HTML worker
